@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class StartGame : MonoBehaviour {
+
+    public void startGame()
+    {
+        SceneManager.LoadScene(1);
+    }
+}
