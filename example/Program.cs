@@ -110,7 +110,7 @@ public static class ConsoleHost
         }
     }
 
-    public static string Screen()
+    private static string Screen()
     {
         if (Scenes.SystemText != null)
         {

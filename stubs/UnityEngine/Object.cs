@@ -280,6 +280,7 @@ namespace UnityEngine
         internal override Component Copy()
         {
             MonoBehaviour copy = (MonoBehaviour)base.Copy();
+            copy.awoken = copy.enabledNow = copy.started = false;
             copy.routines = new List<Routine>();
             return copy;
         }
