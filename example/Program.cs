@@ -54,8 +54,12 @@ public static class ConsoleHost
             {
                 Console.WriteLine(shown = screen);
             }
+            if (clock.Elapsed.TotalSeconds < wordsAt + 1)
+            {
+                continue;
+            }
             string words = "  words: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<WordObject>().Select(w => w.GetComponent<TextMesh>().text + " " + w.transform.position.y.ToString("0.0")));
-            if (words != wordsShown && clock.Elapsed.TotalSeconds >= wordsAt + 1)
+            if (words != wordsShown)
             {
                 Console.WriteLine(wordsShown = words);
                 wordsAt = clock.Elapsed.TotalSeconds;

@@ -245,9 +245,12 @@ namespace UnityEngine
             public float resumeAt;
         }
 
-        internal void Send(string message)
+        /// <summary>
+        /// Calls the method of that name with no parameters, if there is one, and returns its result.
+        /// </summary>
+        internal object Send(string message)
         {
-            GetType().GetMethod(message, Any, null, Type.EmptyTypes, null)?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+            return GetType().GetMethod(message, Any, null, Type.EmptyTypes, null)?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
 
         internal void Wake()
@@ -290,8 +293,7 @@ namespace UnityEngine
         /// </summary>
         public void StartCoroutine(string methodName)
         {
-            IEnumerator body = (IEnumerator)GetType().GetMethod(methodName, Any, null, Type.EmptyTypes, null).Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
-            Routine routine = new Routine { body = body };
+            Routine routine = new Routine { body = (IEnumerator)Send(methodName) };
             routines.Add(routine);
             Step(routine);
         }
