@@ -139,9 +139,9 @@ public class EventManager : MonoBehaviour {
 
         foreach(KeyValuePair<EVENT_TYPE, List<OnEvent>> Item in Listeners)
         {
-            for(int i = Item.Value.Count; i >= 0; i--)
+            for(int i = Item.Value.Count - 1; i >= 0; i--)
             {
-                if(Item.Value.Equals(null))
+                if(Item.Value[i].Target.Equals(null))
                 {
                     Item.Value.RemoveAt(i);
                 }

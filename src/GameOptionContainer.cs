@@ -37,8 +37,7 @@ public class GameOptionContainer : MonoBehaviour
         objectiveStageNumber = 1;
         gameSpeedNumber = 1;
         totalStageNumber = 20;
-        // Applied before the duplicate check, so a second copy's GameObject is also kept alive
-        // across loads.
+        // Applied before the duplicate check; a second copy destroys its whole GameObject.
         DontDestroyOnLoad(gameObject);
         if (instance == null)
         {
@@ -46,7 +45,7 @@ public class GameOptionContainer : MonoBehaviour
         }
         else
         {
-            DestroyImmediate(this);
+            DestroyImmediate(gameObject);
         }
 
     }   

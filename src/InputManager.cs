@@ -58,9 +58,10 @@ public class InputManager : MonoBehaviour
                 menuWindow.SetActive(false);
             }
         }
-        if (Input.GetKeyDown("escape"))
+        if (Input.GetKeyDown("escape") && StageManager.Instance.Status == STATUS.NORMAL)
         {
-            // Esc opens the menu when running and closes it when paused.
+            // Esc opens the menu when running and closes it when paused, during normal play only so
+            // result menus cannot be dismissed.
             menuWindow.SetActive(!StageManager.Instance.IsPaused);
         }
     }

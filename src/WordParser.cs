@@ -24,7 +24,8 @@ public class WordParser : MonoBehaviour {
         }
         else
         {
-            DestroyImmediate(this);
+            DestroyImmediate(gameObject);
+            return;
         }
 
         string temp;
@@ -56,6 +57,7 @@ public class WordParser : MonoBehaviour {
                     totalWord += temp;
                 }
             }
+            reader.Close();
         }
 
         // An external file that is empty also falls back to the built-in list.
