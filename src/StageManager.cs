@@ -180,7 +180,7 @@ public class StageManager : MonoBehaviour
     /// </summary>
     private void initiate()
     {
-        int objectiveStageNum = GameOptionContainer.Instance.TotalStageNumber;
+        int totalStageNum = GameOptionContainer.Instance.TotalStageNumber;
         Heart = 3;
         // Example: default 10, interval 3, stage 7 gives 10 + 7/3 = 12 words (integer division).
         maxWordGenerationCount = defaultWordGenerationCount + stageNum / wordGenerationCountIncreaseInterval;
@@ -192,7 +192,7 @@ public class StageManager : MonoBehaviour
         status = STATUS.NORMAL;
         // Example: coefficient 2, stage 11 of 20 gives 2 - 0.75 * 10/20 = 1.625 seconds between
         // words.
-        stageWordGeneratingInterval = defaultGeneratingCoeff[GameOptionContainer.Instance.GameSpeedNumber] - 0.75f * ((stageNum - 1) / (float)objectiveStageNum);
+        stageWordGeneratingInterval = defaultGeneratingCoeff[GameOptionContainer.Instance.GameSpeedNumber] - 0.75f * ((stageNum - 1) / (float)totalStageNum);
         speedText.GetComponent<Text>().text = speedString[GameOptionContainer.Instance.GameSpeedNumber];
         menuWindow.SetActive(false);
         lastGeneratingCoord.x = 0;

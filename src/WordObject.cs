@@ -75,12 +75,12 @@ public class WordObject : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        int objectiveStageNum = GameOptionContainer.Instance.TotalStageNumber;
+        int totalStageNum = GameOptionContainer.Instance.TotalStageNumber;
         textMesh = GetComponent<TextMesh>();
         selfText = textMesh.text;
         stageNum = StageManager.Instance.StageNum;
         // Example: coefficient 1, stage 11 of 20 gives 1 + 0.15 * 10/20 = 1.075 units per second.
-        speed = speedCoeff[GameOptionContainer.Instance.GameSpeedNumber] + 0.15f * ((stageNum - 1) / (float)objectiveStageNum) ;
+        speed = speedCoeff[GameOptionContainer.Instance.GameSpeedNumber] + 0.15f * ((stageNum - 1) / (float)totalStageNum) ;
     }
 
     // Update is called once per frame
