@@ -23,7 +23,7 @@ public class EventManager : MonoBehaviour {
     /// </summary>
     private bool wordDestroyed = false;
 
-    public bool WordDestoryed
+    public bool WordDestroyed
     {
         get { return wordDestroyed; }
         set { wordDestroyed = value; }
@@ -94,7 +94,7 @@ public class EventManager : MonoBehaviour {
                 }
                 break;
             case EVENT_TYPE.TYPED:
-                // Caller must reset WordDestoryed to false before posting TYPED, or no listener
+                // Caller must reset WordDestroyed to false before posting TYPED, or no listener
                 // runs.
                 for (int i = 0; i < ListenList.Count; i++)
                 {
@@ -133,7 +133,7 @@ public class EventManager : MonoBehaviour {
         Listeners.Remove(E_type);
     }
 
-    public void RemoveRedundacies()
+    public void RemoveRedundancies()
     {
         Dictionary<EVENT_TYPE, List<OnEvent>> newListeners = new Dictionary<EVENT_TYPE, List<OnEvent>>();
 
@@ -157,7 +157,7 @@ public class EventManager : MonoBehaviour {
 
     private void OnLevelLoad()
     {
-        RemoveRedundacies();
+        RemoveRedundancies();
     }
 
 }

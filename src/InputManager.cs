@@ -34,7 +34,7 @@ public class InputManager : MonoBehaviour
                 // Whitespace-only input is ignored and counts no attempt.
                 if (!typedText.text.Replace(" ", string.Empty).Equals(string.Empty))
                 {
-                    EventManager.Instance.WordDestoryed = false;
+                    EventManager.Instance.WordDestroyed = false;
                     EventManager.Instance.PostNotification(EVENT_TYPE.TYPED, this, typedText.text);
                     inputField.text = string.Empty;
                     StageManager.Instance.AttemptCount++;

@@ -50,7 +50,7 @@ public class WordObject : MonoBehaviour
                         StageManager.Instance.DestroyedWordCount++;
                         // Stops further TYPED listeners so identical words on screen are cleared
                         // one per entry.
-                        EventManager.Instance.WordDestoryed = true;
+                        EventManager.Instance.WordDestroyed = true;
                         Destroy(gameObject);
                     }
                     break;
