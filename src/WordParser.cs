@@ -28,9 +28,9 @@ public class WordParser : MonoBehaviour {
             return;
         }
 
-        string temp;
+        string line;
         string totalWord = string.Empty;
-        //외부 파일 산갱매행
+        //외부 파일 우선 사용
         
         wordFile = new FileInfo(Application.dataPath + "/words.txt");
         if (wordFile != null && wordFile.Exists)
@@ -43,18 +43,18 @@ public class WordParser : MonoBehaviour {
         }
         else
         {
-            while ((temp = reader.ReadLine()) != null)
+            while ((line = reader.ReadLine()) != null)
             {
                 // Rejoins lines with newline, with no trailing one, so Split yields no empty last
                 // entry.
                 if (totalWord.Equals(string.Empty))
                 {
-                    totalWord += temp;
+                    totalWord += line;
                 }
                 else
                 {
                     totalWord += '\n';
-                    totalWord += temp;
+                    totalWord += line;
                 }
             }
             reader.Close();
@@ -88,10 +88,8 @@ public class WordParser : MonoBehaviour {
     public string getRandomWord()
     {
         // Integer Random.Range excludes the upper bound, so every index is valid.
-        int randomWord = Random.Range(0, WordDB.Length);        
-        string temp = WordDB[randomWord];
-        
-        return temp;
+        int randomIndex = Random.Range(0, WordDB.Length);
+        return WordDB[randomIndex];
     }
     
 }
