@@ -11,7 +11,7 @@ public class StageDropDownControl : MonoBehaviour {
     void Start () {
         dropDown = GetComponent<Dropdown>();
         List<Dropdown.OptionData> list = new List<Dropdown.OptionData>();
-        for (int i = 1; i <= 20; ++i)
+        for (int i = 1; i <= GameOptionContainer.Instance.TotalStageNumber; ++i)
         {
             list.Add(new Dropdown.OptionData(i.ToString()));
         }
